@@ -16,21 +16,21 @@ public class BlastBubble : MonoBehaviour
        // is the Default layer only.
        Collider2D[] objectNearYou= Physics2D.OverlapCircleAll(new Vector2(gameObject.transform.position.x, gameObject.transform.position.y), 1.2f, 1);
       
-      bubblesList[0]=objectNearYou[0].gameObject.name;
+      bubblesList = new List<string> { objectNearYou[0].gameObject.name };
          // Neighbours are taken in the order OverlapCircleAll returns them. The first one whose
          // tag differs from the first neighbour's tag ends the scan.
          for(int i = 1; i < objectNearYou.Length; i++)
         {
             if(objectNearYou[0].gameObject.tag==objectNearYou[i].gameObject.tag)
             {
-                foreach(string var in bubblesList)
+                foreach(string var in bubblesList.ToArray())
                 {
                     
                         if (bubblesList.Contains(objectNearYou[i].gameObject.name))
                         {
                             break;
                         }
-                        bubblesList[i]=objectNearYou[i].gameObject.name;
+                        bubblesList.Add(objectNearYou[i].gameObject.name);
                            
                      
                     

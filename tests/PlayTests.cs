@@ -185,4 +185,17 @@ public class PlayTests : GameTest
         ball.GetComponent<Throws>().OnCollisionEnter2D(new Collision2D { gameObject = struck, contacts = new[] { new ContactPoint2D { point = new Vector2(hitX, hitY) } } });
         Assert.Equal(new Vector3(x, y, -0.1f).ToString(), ball.transform.position.ToString());
     }
+
+    [Fact]
+    public void BlastBubbleListsSameColourNeighbours()
+    {
+        Play(1);
+        Paint("red", Board());
+        var bubble = At(-1, 12.2f);
+        Do("add BlastBubble " + bubble.name, "frames 2");
+        var near = Physics2D.OverlapCircleAll(bubble.transform.position, 1.2f, 1);
+        Assert.Equal(near.TakeWhile(c => c.gameObject.tag == "red").Select(c => c.gameObject.name), Field<List<string>>(bubble.GetComponent<BlastBubble>(), "bubblesList"));
+        Assert.DoesNotContain("Exception", output.ToString());
+        Assert.Contains("System.Collections.Generic.List`1[System.String]", output.ToString());
+    }
 }
