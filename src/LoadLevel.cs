@@ -214,6 +214,7 @@ public class LoadLevel : MonoBehaviour {
        
 
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
         // The file is named by local time to the second, so two shares within one second write the
         // same file.
         string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");

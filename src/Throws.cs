@@ -552,7 +552,9 @@ public class Throws : MonoBehaviour
             {
                 if (hitcoll[i].gameObject.tag != "topwall")
                 {
-                    if (TopWallBubbleArray1.Contains(hitcoll[i].gameObject.name))
+                    // Popped bubbles are destroyed only at the end of the frame, so the overlap
+                    // still finds them here; they hold nothing up.
+                    if (TopWallBubbleArray1.Contains(hitcoll[i].gameObject.name) || bubbleslist1.Contains(hitcoll[i].gameObject.name))
                     {
                         continue;
                     }

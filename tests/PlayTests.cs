@@ -104,19 +104,12 @@ public class PlayTests : GameTest
     public void BubblesCutOffFromTheTopFallAndScoreAtTheBottom()
     {
         Play(1);
-        // A gap down the middle leaves the left part held on its own.
-        foreach (var gap in new[] { At(0, 14), At(-1, 12.2f), At(1, 12.2f), At(0, 10.4f) })
-        {
-            gap.SetActive(false);
-            balldesign.allBubbles.Remove(gap.name);
-            BubbleCheck.TopWallBubbleArray.Remove(gap.name);
-        }
         Paint("sky", Board());
         Paint("blue", Ball(), At(2, 14), At(4, 14), At(6, 14), At(3, 12.2f), At(5, 12.2f), At(7, 12.2f), At(2, 10.4f));
         var falling = new[] { At(4, 10.4f), At(6, 10.4f) };
         Fire(2, 10.4f);
         Assert.Equal(800, balldesign.totalscore);
-        Assert.Equal(9, balldesign.allBubbles.Count);
+        Assert.Equal(13, balldesign.allBubbles.Count);
         Assert.All(falling, b => Assert.True(b.GetComponent<CircleCollider2D>().isTrigger));
         Do("frames 100");
         Assert.Equal(1200, balldesign.totalscore);
