@@ -2,24 +2,22 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using System.Collections;
-using System.Collections.Generic;  
 
 
 public class Throws : MonoBehaviour
 {
 
-    private balldesign abc;
-    private string change;
+    private balldesign design;
+    private string fired;
     private float x;
     private float y;
     private int tagcheck;
     private ArrayList bubbleslist;
-    private ArrayList bubbleslist1;
-    private ArrayList TopWallBubbleArray1;
-    private int counttopwallbubble;
-    private bool postioncheck;
-    private ArrayList tempsarr;
+    private ArrayList matchedbubbles;
+    private ArrayList supportedbubbles;
+    private int supportindex;
+    private bool ingroup;
+    private ArrayList fallingbubbles;
     private RaycastHit2D hit;
     private Ray2D ray;
     private GameObject Bubblepop;
@@ -34,10 +32,10 @@ public class Throws : MonoBehaviour
     {
         throwcheck = "yes";
         Bubblepop = GameObject.FindWithTag("blastparticle");
-        change = "0";
+        fired = "0";
         bubbleslist = new ArrayList();
-        bubbleslist1 = new ArrayList();
-        TopWallBubbleArray1 = new ArrayList();
+        matchedbubbles = new ArrayList();
+        supportedbubbles = new ArrayList();
 
 
     }
@@ -65,13 +63,13 @@ public class Throws : MonoBehaviour
                     
                     ThrowBubble.Play();
                     PlayerPrefs.SetInt("ballCount", ballcount);
-                    transform.rotation = Quaternion.LookRotation(Vector3.forward, mouse - transform.position * 1);
+                    transform.rotation = Quaternion.LookRotation(Vector3.forward, mouse - transform.position);
                     GetComponent<Rigidbody2D>().AddRelativeForce(new Vector2(0, 1500));
                     throwcheck = "no";
                     transform.parent = null;
                     GetComponent<TrailRenderer>().enabled = true;
 
-                    change = "1";
+                    fired = "1";
                     LaserEffect.lasercheck = "1";
                 }
 
@@ -90,7 +88,7 @@ public class Throws : MonoBehaviour
     /// </summary>
     public void OnCollisionEnter2D(Collision2D col)
     {
-        transform.rotation = new Quaternion(0, 0, 0, 1);
+        transform.rotation = Quaternion.identity;
 
         if (col.gameObject.tag == "topwall")
         {
@@ -149,39 +147,39 @@ public class Throws : MonoBehaviour
             balldesign.allBubbles.Add(gameObject.name);
             tagcheck = 1;
             bubbleslist = new ArrayList();
-            bubbleslist1 = new ArrayList();
+            matchedbubbles = new ArrayList();
 
             bubbleslist.Add(gameObject.name);
            
 
-            // aa() fills bubbleslist1 with the connected same-colour group, and that group
+            // fillgroup() fills matchedbubbles with the connected same-colour group, and that group
             // includes this ball. A count of three or more is a match.
-            aa();
-            if (bubbleslist1.Count > 2)
+            fillgroup();
+            if (matchedbubbles.Count > 2)
             {
                 // This is integer division, so a group of 5 gives mid = 2. The blast particles are
                 // moved to that middle bubble.
-                int mid = Mathf.FloorToInt((bubbleslist1.Count/2));
+                int mid = matchedbubbles.Count / 2;
                 // Each popped bubble scores 100, so a group of 4 adds 400.
-                balldesign.totalscore =balldesign.totalscore+( bubbleslist1.Count * 100);
-                for (int i = 0; i < bubbleslist1.Count; i++)
+                balldesign.totalscore =balldesign.totalscore+( matchedbubbles.Count * 100);
+                for (int i = 0; i < matchedbubbles.Count; i++)
                 {
 
                     // Popped names have to leave both registries before the support check below.
                     // Otherwise they would be counted as supports, or later looked up as objects
                     // that have been destroyed.
-                    if (BubbleCheck.TopWallBubbleArray.Contains(bubbleslist1[i]))
+                    if (BubbleCheck.TopWallBubbleArray.Contains(matchedbubbles[i]))
                     {
-                        BubbleCheck.TopWallBubbleArray.Remove(bubbleslist1[i]);
+                        BubbleCheck.TopWallBubbleArray.Remove(matchedbubbles[i]);
                     }
 
-                    if (balldesign.allBubbles.Contains(bubbleslist1[i]))
+                    if (balldesign.allBubbles.Contains(matchedbubbles[i]))
                     {
 
-                        balldesign.allBubbles.Remove((string)bubbleslist1[i]);
+                        balldesign.allBubbles.Remove(matchedbubbles[i]);
                     }
 
-                    GameObject gO = GameObject.Find((string)bubbleslist1[i]);
+                    GameObject gO = GameObject.Find((string)matchedbubbles[i]);
 
                     if (i == mid) {
                         Bubblepop.transform.position = gO.transform.position;
@@ -196,31 +194,31 @@ public class Throws : MonoBehaviour
                     Destroy(gO);
                 }
 
-                // The top-wall bubbles seed the support search. aa1() then grows this copy into
+                // The top-wall bubbles seed the support search. fillsupported() then grows this copy into
                 // every bubble reachable from the ceiling.
-                TopWallBubbleArray1.Clear();
+                supportedbubbles.Clear();
                 
 
 
                 for (int i = 0; i < BubbleCheck.TopWallBubbleArray.Count; i++)
                 {
                         Debug.Log("topwall" + BubbleCheck.TopWallBubbleArray[i]);
-                        TopWallBubbleArray1.Add(BubbleCheck.TopWallBubbleArray[i]);
+                        supportedbubbles.Add(BubbleCheck.TopWallBubbleArray[i]);
                 }
                
-                counttopwallbubble = 0;
+                supportindex = 0;
 
-                aa1();
+                fillsupported();
 
 
-                tempsarr = new ArrayList();
+                fallingbubbles = new ArrayList();
                 // Any registered bubble not reached from the ceiling falls. Gravity pulls it down
                 // and the trigger collider lets it pass through the other bubbles.
                 for (int i = 0; i < balldesign.allBubbles.Count; i++)
                 {
 
 
-                    if (TopWallBubbleArray1.Contains(balldesign.allBubbles[i]))
+                    if (supportedbubbles.Contains(balldesign.allBubbles[i]))
                     {
                         continue;
                     }
@@ -230,14 +228,14 @@ public class Throws : MonoBehaviour
                     gO.gameObject.GetComponent<Rigidbody2D>().gravityScale = 2;
                     gO.gameObject.GetComponent<CircleCollider2D>().isTrigger = true;
 
-                    tempsarr.Add(balldesign.allBubbles[i]);
+                    fallingbubbles.Add(balldesign.allBubbles[i]);
                 }
                 // Removal happens in a second loop because removing inside the loop above would
                 // shift indices and skip entries.
-                for (int i = 0; i < tempsarr.Count; i++)
+                for (int i = 0; i < fallingbubbles.Count; i++)
                 {
 
-                    balldesign.allBubbles.Remove(tempsarr[i]);
+                    balldesign.allBubbles.Remove(fallingbubbles[i]);
                 }
 
             }
@@ -253,14 +251,14 @@ public class Throws : MonoBehaviour
             // The component is destroyed right away, but it still finishes this call. That means
             // GenerateBall and the game-over scan below still run.
             Destroy(gameObject.GetComponent<Throws>());
-            // change is "1" only for a ball that was fired from Update, so a new ball is generated
+            // fired is "1" only for a ball that was fired from Update, so a new ball is generated
             // once per throw.
-            if (change == "1")
+            if (fired == "1")
             {
-                abc = FindObjectOfType(typeof(balldesign)) as balldesign;
-                abc.GenerateBall();
+                design = FindObjectOfType(typeof(balldesign)) as balldesign;
+                design.GenerateBall();
                 LaserEffect.lasercheck = "0";
-                change = "0";
+                fired = "0";
             }
            
         }
@@ -286,8 +284,8 @@ public class Throws : MonoBehaviour
             ContactPoint2D contact = col.contacts[0];
             Vector3 hitpos = contact.point;
 
-            GameObject gObj = GameObject.FindWithTag("rightwall");
-            GameObject gObj1 = GameObject.FindWithTag("leftwall");
+            GameObject rightwall = GameObject.FindWithTag("rightwall");
+            GameObject leftwall = GameObject.FindWithTag("leftwall");
              Debug.Log(col.transform.position);
             Debug.Log(hitpos);
 
@@ -304,7 +302,7 @@ public class Throws : MonoBehaviour
                     Debug.Log("jjjj1" + col.gameObject.name);
                     if (hitpos.x < col.gameObject.transform.position.x)
                     {
-                        if (gObj1.transform.position.x + 2 <= col.gameObject.transform.position.x - 2)
+                        if (leftwall.transform.position.x + 2 <= col.gameObject.transform.position.x - 2)
                         {
                             x = col.gameObject.transform.position.x - 2;
                             y = col.gameObject.transform.position.y;
@@ -317,7 +315,7 @@ public class Throws : MonoBehaviour
                     }
                     else
                     {
-                        if (gObj.transform.position.x - 2 >= col.gameObject.transform.position.x + 2)
+                        if (rightwall.transform.position.x - 2 >= col.gameObject.transform.position.x + 2)
                         {
                             x = col.gameObject.transform.position.x + 2;
                             y = col.gameObject.transform.position.y;
@@ -376,7 +374,7 @@ public class Throws : MonoBehaviour
                 {
                     
                     y = col.gameObject.transform.position.y - 1.8f;
-                    if (col.gameObject.transform.position.x - 1 - (gObj1.transform.position.x) >= 2)
+                    if (col.gameObject.transform.position.x - 1 - leftwall.transform.position.x >= 2)
                     {
                         x = col.gameObject.transform.position.x - 1;
                     }
@@ -389,7 +387,7 @@ public class Throws : MonoBehaviour
                 {
                    
                     y = col.gameObject.transform.position.y - 1.8f;
-                    if ((gObj.transform.position.x) - col.gameObject.transform.position.x - 1 >= 2)
+                    if (rightwall.transform.position.x - col.gameObject.transform.position.x - 1 >= 2)
                     {
                         x = col.gameObject.transform.position.x + 1;
                     }
@@ -410,32 +408,32 @@ public class Throws : MonoBehaviour
 
 
             bubbleslist = new ArrayList();
-            bubbleslist1 = new ArrayList();
+            matchedbubbles = new ArrayList();
 
             bubbleslist.Add(gameObject.name);
            
-            aa();
-            if (bubbleslist1.Count > 2)
+            fillgroup();
+            if (matchedbubbles.Count > 2)
             {
                 
-                balldesign.totalscore = balldesign.totalscore + (bubbleslist1.Count * 100);
+                balldesign.totalscore = balldesign.totalscore + (matchedbubbles.Count * 100);
                 
-                int mid = Mathf.FloorToInt((bubbleslist1.Count / 2));
-                for (int i = 0; i < bubbleslist1.Count; i++)
+                int mid = matchedbubbles.Count / 2;
+                for (int i = 0; i < matchedbubbles.Count; i++)
                 {
 
-                    if (BubbleCheck.TopWallBubbleArray.Contains(bubbleslist1[i]))
+                    if (BubbleCheck.TopWallBubbleArray.Contains(matchedbubbles[i]))
                     {
-                        BubbleCheck.TopWallBubbleArray.Remove(bubbleslist1[i]);
+                        BubbleCheck.TopWallBubbleArray.Remove(matchedbubbles[i]);
                     }
 
-                    if (balldesign.allBubbles.Contains(bubbleslist1[i]))
+                    if (balldesign.allBubbles.Contains(matchedbubbles[i]))
                     {
 
-                        balldesign.allBubbles.Remove((string)bubbleslist1[i]);
+                        balldesign.allBubbles.Remove(matchedbubbles[i]);
                     }
 
-                    GameObject gO = GameObject.Find((string)bubbleslist1[i]);
+                    GameObject gO = GameObject.Find((string)matchedbubbles[i]);
                     if (i == mid)
                     {
                         Bubblepop.transform.position = gO.transform.position;
@@ -450,26 +448,26 @@ public class Throws : MonoBehaviour
                     
                 }
 
-                TopWallBubbleArray1.Clear();
+                supportedbubbles.Clear();
 
 
 
                 for (int i = 0; i < BubbleCheck.TopWallBubbleArray.Count; i++)
                 {
 
-                        TopWallBubbleArray1.Add(BubbleCheck.TopWallBubbleArray[i]);
+                        supportedbubbles.Add(BubbleCheck.TopWallBubbleArray[i]);
                 }
-                counttopwallbubble = 0;
+                supportindex = 0;
 
-                aa1();
+                fillsupported();
 
 
-                tempsarr = new ArrayList();
+                fallingbubbles = new ArrayList();
                 for (int i = 0; i < balldesign.allBubbles.Count; i++)
                 {
 
 
-                    if (TopWallBubbleArray1.Contains(balldesign.allBubbles[i]))
+                    if (supportedbubbles.Contains(balldesign.allBubbles[i]))
                     {
                         continue;
                     }
@@ -479,12 +477,12 @@ public class Throws : MonoBehaviour
                     gO.gameObject.GetComponent<Rigidbody2D>().gravityScale = 2;
                     gO.gameObject.GetComponent<CircleCollider2D>().isTrigger = true;
 
-                    tempsarr.Add(balldesign.allBubbles[i]);
+                    fallingbubbles.Add(balldesign.allBubbles[i]);
                 }
-                for (int i = 0; i < tempsarr.Count; i++)
+                for (int i = 0; i < fallingbubbles.Count; i++)
                 {
 
-                    balldesign.allBubbles.Remove(tempsarr[i]);
+                    balldesign.allBubbles.Remove(fallingbubbles[i]);
                 }
 
             }
@@ -497,12 +495,12 @@ public class Throws : MonoBehaviour
 
             }
             Destroy(gameObject.GetComponent<Throws>());
-            if (change == "1")
+            if (fired == "1")
             {
-                abc = FindObjectOfType(typeof(balldesign)) as balldesign;
-                abc.GenerateBall();
+                design = FindObjectOfType(typeof(balldesign)) as balldesign;
+                design.GenerateBall();
                 LaserEffect.lasercheck = "0";
-                change = "0";
+                fired = "0";
             }
         }
 
@@ -522,23 +520,23 @@ public class Throws : MonoBehaviour
 
 
     /// <summary>
-    /// This is recursive breadth-first traversal, where counttopwallbubble acts as the read cursor.
+    /// This is recursive breadth-first traversal, where supportindex acts as the read cursor.
     /// Because the list grows while it is being walked, the recursion depth equals the number of
     /// supported bubbles.
     /// </summary>
-    void aa1()
+    void fillsupported()
     {
-        if (TopWallBubbleArray1.Count > counttopwallbubble)
+        if (supportedbubbles.Count > supportindex)
         {
-            checkball1((string)TopWallBubbleArray1[counttopwallbubble]);
+            checksupport((string)supportedbubbles[supportindex]);
         }
     }
-    void checkball1(string ss)
+    void checksupport(string ballname)
     {
         
-        GameObject gO = GameObject.Find(ss);
-        Debug.Log(ss);
-        counttopwallbubble++;
+        GameObject gO = GameObject.Find(ballname);
+        Debug.Log(ballname);
+        supportindex++;
         // A radius of 1.4 reaches the bubbles next to it at the spacings used here: 2 units across
         // and about 1.34 diagonally (1 across, 1.8 down). A bubble two rows away is not reached.
         Collider2D[] hitcoll = Physics2D.OverlapCircleAll(new Vector2(gO.gameObject.transform.position.x, gO.gameObject.transform.position.y), 1.4f, 1);
@@ -554,7 +552,7 @@ public class Throws : MonoBehaviour
                 {
                     // Popped bubbles are destroyed only at the end of the frame, so the overlap
                     // still finds them here; they hold nothing up.
-                    if (TopWallBubbleArray1.Contains(hitcoll[i].gameObject.name) || bubbleslist1.Contains(hitcoll[i].gameObject.name))
+                    if (supportedbubbles.Contains(hitcoll[i].gameObject.name) || matchedbubbles.Contains(hitcoll[i].gameObject.name))
                     {
                         continue;
                     }
@@ -562,19 +560,19 @@ public class Throws : MonoBehaviour
                     {
                             // Names that are already present are skipped, which guarantees that
                             // each bubble is expanded at most once and the recursion ends.
-                            TopWallBubbleArray1.Add(hitcoll[i].gameObject.name);
+                            supportedbubbles.Add(hitcoll[i].gameObject.name);
                     }
                 }
             }
         }
-        aa1();
+        fillsupported();
     }
 
     /// <summary>
     /// This is recursive flood fill. bubbleslist is the queue of names still to visit and
-    /// bubbleslist1 is the visited group.
+    /// matchedbubbles is the visited group.
     /// </summary>
-    void aa()
+    void fillgroup()
     {
         if (bubbleslist.Count > 0)
         {
@@ -582,20 +580,20 @@ public class Throws : MonoBehaviour
         }
     }
 
-    void checkball(string ss)
+    void checkball(string ballname)
     {
-        GameObject gO = GameObject.Find(ss);
+        GameObject gO = GameObject.Find(ballname);
         Collider2D[] hitcoll = Physics2D.OverlapCircleAll(new Vector2(gO.gameObject.transform.position.x, gO.gameObject.transform.position.y), 1.4f, 1);
 
-        // The head is dequeued before its neighbours are queued, so aa() always continues with the
+        // The head is dequeued before its neighbours are queued, so fillgroup() always continues with the
         // next pending name.
-        bubbleslist.Remove(ss);
-        if (bubbleslist1.Contains(ss))
+        bubbleslist.Remove(ballname);
+        if (matchedbubbles.Contains(ballname))
         {
         }
         else
         {
-            bubbleslist1.Add(ss);
+            matchedbubbles.Add(ballname);
 
         }
         for (int i = 0; i < hitcoll.Length; i++)
@@ -607,27 +605,27 @@ public class Throws : MonoBehaviour
                 // colour. Walls and bubbles of other colours stop the fill.
                 if (gO.gameObject.tag == hitcoll[i].gameObject.tag)
                 {
-                    postioncheck = false;
+                    ingroup = false;
 
-                    for (int j = 0; j < bubbleslist1.Count; j++)
+                    for (int j = 0; j < matchedbubbles.Count; j++)
                     {
                        
-                        if ((string)bubbleslist1[j] == hitcoll[i].gameObject.name)
+                        if ((string)matchedbubbles[j] == hitcoll[i].gameObject.name)
                         {
-                            postioncheck = true;
+                            ingroup = true;
 
                         }
                     }
                     // Neighbours are checked only against the visited list and not the queue, so a
                     // name can be queued twice. The Contains check above keeps the group free of
                     // duplicates.
-                    if (!postioncheck)
+                    if (!ingroup)
                     {
                         bubbleslist.Add(hitcoll[i].gameObject.name);
                     }
                 }
             }
         }
-        aa();
+        fillgroup();
     }
 }

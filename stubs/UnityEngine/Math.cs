@@ -43,6 +43,8 @@ namespace UnityEngine
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
+        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
         /// <summary>Only the 2D case: forward stays on z and the rotation about z turns local up toward upwards.</summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
@@ -67,7 +69,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static int FloorToInt(float f) => (int)MathF.Floor(f);
         public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
         public static int Min(int a, int b) => Math.Min(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);

@@ -91,7 +91,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Vector3 position;
-        public Quaternion rotation = new Quaternion(0, 0, 0, 1);
+        public Quaternion rotation = Quaternion.identity;
         Transform parentTransform;
         readonly List<Transform> children = new List<Transform>();
 
