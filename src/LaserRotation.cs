@@ -16,7 +16,7 @@ public class LaserRotation : MonoBehaviour
         if (mousePosition.y > -10)
         {
             // Turns local up toward the pointer while forward stays on the z axis.
-            transform.rotation = Quaternion.LookRotation(Vector3.forward, mousePosition - transform.position * 1.0f);
+            transform.rotation = Quaternion.LookRotation(Vector3.forward, mousePosition - transform.position);
         }
     }
 }

@@ -30,10 +30,9 @@ public class LoadLevel : MonoBehaviour {
     /// Lifts a position by 0.8 so the character sits above a button, e.g. (2, 3, 0) becomes (2,
     /// 3.8, 0).
     /// </summary>
-    Vector3 makevector(Vector3 abcd)
+    Vector3 makevector(Vector3 position)
     {
-        Vector3 retur = new Vector3(abcd.x, abcd.y + 0.8f, abcd.z);
-        return retur;
+        return new Vector3(position.x, position.y + 0.8f, position.z);
     }
     void MoreAppsAction()
     {
@@ -72,27 +71,18 @@ public class LoadLevel : MonoBehaviour {
     {
        
         Debug.Log(contentrect.rect.width);
-        MoreApps.onClick.AddListener(()=> {
-            { MoreAppsAction();}
-        });
+        MoreApps.onClick.AddListener(MoreAppsAction);
         // Share is wired only on Android and hidden on iPhone.
         if (Application.platform == RuntimePlatform.Android)
         {
-            share.onClick.AddListener(() =>
-            {
-                { shareaction(); }
-
-            });
+            share.onClick.AddListener(shareaction);
         }
 
         if(Application.platform==RuntimePlatform.IPhonePlayer)
         {
             share.gameObject.SetActive(false);
         }
-        rate.onClick.AddListener(()=> {
-            { rateaction();
-            }
-        });
+        rate.onClick.AddListener(rateaction);
         
         makeLevel = 350;
         levelbtn = new Button[makeLevel];

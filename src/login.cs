@@ -67,10 +67,10 @@ public class login : MonoBehaviour {
 		loadingview.SetActive (false);
 		Debug.Log (www.data);
 		if (www.error == null) {
-			JsonData jsonvale = JsonMapper.ToObject (www.data);
+			JsonData json = JsonMapper.ToObject (www.data);
 			// Expects the reply as {"status":{"user_id":...}}; a missing key throws here, after
 			// loading is hidden and without an alert.
-			PlayerPrefs.SetString ("userid", jsonvale ["status"] ["user_id"].ToString ());
+			PlayerPrefs.SetString ("userid", json ["status"] ["user_id"].ToString ());
 			SceneManager.LoadScene ("LevelScreen");
 
 		} else {
